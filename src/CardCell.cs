@@ -26,6 +26,11 @@ public class CardCell : MonoBehaviour
 
     DataBase data;
 
+    void Start()
+    {
+        Init(index, type);
+    }
+
     /// <summary>
     /// t == 1 makes a gem (zuanShi) card; any other value makes a coin (jinBi) card. The saved
     /// level key is str + index, for example "jinBi2".

@@ -24,6 +24,11 @@ public class GameCell : MonoBehaviour
     int overIndex = 1;
 
     #region 初始化
+    void Start()
+    {
+        Init();
+    }
+
     /// <summary>
     /// The saved progress is read and then zeroed, so it persists only if ReadySave writes it back.
     /// Returns true when the plot is already complete.

@@ -50,8 +50,12 @@ public class MofaCell : MonoBehaviour
         GameStatus.Instance.gameStatusData.GetDataValue(cellName).Unbind(Change);
     }
 
+    /// <summary>
+    /// Hits a plot under target with attack, as a tap does.
+    /// </summary>
     public void Attack()
     {
+        target.GetChild(Random.Range(0, target.childCount)).GetComponent<GameCell>().onClick(attack);
     }
 
     // Update is called once per frame
