@@ -32,6 +32,14 @@ public class Game
     }
 
     /// <summary>
+    /// What was printed since the last command: at the start, or by a test's own call.
+    /// </summary>
+    public string Printed
+    {
+        get { return output.ToString(); }
+    }
+
+    /// <summary>
     /// Runs the commands, one a line; gives what they printed.
     /// </summary>
     public string Do(string commands)
