@@ -107,7 +107,7 @@ public class GameCell : MonoBehaviour
         if (per > 0.999f)
         {
 
-            GameStatus.Instance.gameStatusData.SetNumberValue("jinBiEx", jinbi + (num - (maxLevel - level)));
+            GameStatus.Instance.gameStatusData.SetNumberValue("jinBiEx", jinbi + (num - (level - maxLevel)));
             Over();
             return;
         }
