@@ -37,7 +37,6 @@ public static partial class Host
         RegisterEffects();
         SceneManager.LoadScene("StartScene");
         Engine.Frame();
-        Engine.Frame();
     }
 
     public static void Execute(string line)
