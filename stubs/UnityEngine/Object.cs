@@ -237,11 +237,6 @@ namespace UnityEngine
         {
             Engine.invokes.Add(new Engine.Call { target = this, method = method, due = Time.time + time });
         }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 
     // Positions are plain: a world position is the parent's world position plus the local one.
@@ -257,12 +252,6 @@ namespace UnityEngine
         {
             get { return parent == null ? localPosition : parent.position + localPosition; }
             set { localPosition = parent == null ? value : value - parent.position; }
-        }
-
-        public Quaternion localRotation
-        {
-            get { return rotation; }
-            set { rotation = value; }
         }
 
         public Vector3 eulerAngles

@@ -53,7 +53,6 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool isTrigger;
     }
 
     public class BoxCollider : Collider
