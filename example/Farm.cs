@@ -2,7 +2,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-// The idle farm: plots, coin and gem cards, the magic cell, Feng, labels and the collect button.
+// The idle farm: plots, coin and gem cards, the magic cell, Feng, labels and the collect button;
+// the prefabs of the coin layer and of the energy pickup.
 public static partial class Host
 {
     static void RegisterFarm()
@@ -46,6 +47,27 @@ public static partial class Host
             var collect = Btn("Collect", null, null);
             collect.onClick.AddListener(collect.gameObject.Add<GetJinBi>().Get);
             Back();
+        });
+        Resources.Register("UIPrefabs/GetJinBi", () =>
+        {
+            var layer = Layer("GetJinBi");
+            var get = layer.Add<GetJinBiLayer>(l => l.text = Label("JinBiText", layer.transform));
+            Btn("TakeJinBi", layer.transform, get.Get);
+            return layer;
+        });
+        Resources.Register("Prefabs/Energy", () =>
+        {
+            // Off while built, so the inspector values are in place before Awake, as in Unity.
+            var energy = Obj("Energy").Off();
+            energy.Add<SpriteRenderer>();
+            energy.Add<Rigidbody>();
+            energy.Add<GameCellEnergy>(e =>
+            {
+                e.minVec3 = new Vector3(-8, -5);
+                e.maxVec3 = new Vector3(8, 5);
+            });
+            energy.SetActive(true);
+            return energy;
         });
     }
 

@@ -55,6 +55,12 @@ public static partial class Host
 
     static void Act(string[] a)
     {
+        // As in Unity, an object that is not active in the hierarchy takes no pointer.
+        if ((a[0] == "click" || a[0] == "press" || a[0] == "release") && !Find(a[1]).activeInHierarchy)
+        {
+            Console.WriteLine(a[1] + " is not active");
+            return;
+        }
         switch (a[0])
         {
             case "click":

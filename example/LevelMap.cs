@@ -3,7 +3,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-// The jigsaw level map, and the round's set-up layer with its shape icons and pieces.
+// The jigsaw level map, the round's set-up layer with its shape icons and pieces, and the
+// round's placeholder screen.
 public static partial class Host
 {
     static void RegisterLevelMap()
@@ -24,6 +25,9 @@ public static partial class Host
             loading.Add<PuzzleLoading>(p => p.puzzles = pieces);
             Back();
         });
+        // The jigsaw round is not among the files: GameScene is a blank placeholder with a Back
+        // button.
+        SceneManager.Register("GameScene", Back);
         Resources.Register("UIPrefabs/SetLevel", () =>
         {
             var layer = Layer("SetLevel").Sound();

@@ -136,6 +136,7 @@ public static partial class Host
         {
             p.groundCheck = groundCheck.transform;
             p.whatIsGround = 1 << 8;
+            p.maxSpeed = 400;
         });
         MainCamera().Add<SMoothmovement>(s =>
         {
@@ -152,6 +153,13 @@ public static partial class Host
             var marker = Obj("Marker" + i, checkpoint.transform, 0, 1).Off();
             checkpoint.Add<ReliveTarget>(r => r.obj = marker);
         }
+        // The Player starts inside Checkpoint1: Unity's first physics step reports that contact.
+        var first = Find("Checkpoint1");
+        Engine.Later(() =>
+        {
+            Touch(player, first, null);
+            Touch(first, player, null);
+        });
         Trigger("Flag", "Over", 20);
         var fly = Obj("Fly", null, 18, 3);
         var follow = fly.Add<FollowingPlayer>();

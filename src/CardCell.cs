@@ -107,8 +107,9 @@ public class CardCell : MonoBehaviour
     }
 
     /// <summary>
-    /// On purchase, the level rises first. The balance is then reduced by the previous needNum, and
-    /// updateStatus computes the next cost.
+    /// On purchase, the level rises and updateStatus computes the next cost first; the balance is
+    /// then reduced by the previous needNum, so the button is recoloured against the new cost. The
+    /// level and balance are saved.
     /// </summary>
     public void onClidk()
     {
@@ -120,6 +121,7 @@ public class CardCell : MonoBehaviour
         double num = GameStatus.Instance.gameStatusData.GetNumberValue(str);
         if (num >= needNum)
         {
+            double cost = needNum;
             level += 1;
 
             // The first purchase moves the tutorial hint from step 3 to step 4.
@@ -133,8 +135,11 @@ public class CardCell : MonoBehaviour
                 spriteA.sprite = LoadObjManager.Instance.GetLoadObj<Sprite>(string.Format("Textures/jiantou66"));
             }
 
-            GameStatus.Instance.gameStatusData.SetNumberValue(str, num - needNum);
             updateStatus();
+            GameStatus.Instance.gameStatusData.SetNumberValue(str, num - cost);
+            EncryptionManager.SetDouble(cellName, level);
+            EncryptionManager.SetDouble(str, num - cost);
+            EncryptionManager.Save();
         }
     }
 

@@ -6,7 +6,7 @@ using Xunit;
 
 public class AdTests
 {
-    const string Level = "wait 0.1\nclick Continue\nclick Easy\nwait 0.1\ntouch Player Checkpoint1";
+    const string Level = "wait 0.1\nclick Continue\nclick Easy\nwait 0.1";
     const string Die = "touch DieTrigger Enemy\nwait 1";
 
     // The rounds (1..n) whose commands showed an interstitial that was then loaded again.

@@ -73,19 +73,29 @@ public class FarmTests
     public void UpgradeNeedsItsCurrency()
     {
         var game = Farm(0);
-        Data.SetNumberValue("jinBi", 3);
+        Data.SetNumberValue("jinBi", 4.2);
         var button = Game.Get<Image>("CoinCard0Buy");
         Assert.Equal(new Color(0.89f, 0.81f, 0.1f), button.color);
         game.Do("click CoinCard0Buy");
-        Assert.Equal(3 - 2.09, Game.Status("jinBi"), 6);
+        Assert.Equal(4.2 - 2.09, Game.Status("jinBi"), 6);
         Assert.Equal("Lv.2 2.2 2.07", Card("CoinCard0"));
         Assert.Equal(new Color(0.54f, 0.54f, 0.54f), button.color);
         game.Do("click CoinCard0Buy");
         Assert.Equal("Lv.2 2.2 2.07", Card("CoinCard0"));
-        Assert.Equal(3 - 2.09, Game.Status("jinBi"), 6);
+        Assert.Equal(4.2 - 2.09, Game.Status("jinBi"), 6);
         game.Do("click GemCard1Buy");
         Assert.Equal(5 - 3.25, Game.Status("zuanShi"), 6);
         Assert.Equal("Lv.1 3.3 1.48", Card("GemCard1"));
+    }
+
+    [Fact]
+    public void BoughtLevelAndBalanceAreKept()
+    {
+        var game = Farm(0);
+        game.Do("click GemCard1Buy\nclick Back\nclick ToFarm");
+        Assert.Equal("Lv.1 3.3 1.48", Card("GemCard1"));
+        Farm(0, game.Storage);
+        Assert.Equal(("Lv.1 3.3 1.48", 5 - 3.25), (Card("GemCard1"), Game.Status("zuanShi")));
     }
 
     [Fact]
@@ -142,17 +152,10 @@ public class FarmTests
     public void GetJinBiLayerAddsAmountAndCloses()
     {
         var game = Farm(0);
-        Resources.Register("UIPrefabs/GetJinBi", () =>
-        {
-            var l = new GameObject("GetJinBi").AddComponent<GetJinBiLayer>();
-            l.text = l.gameObject.AddComponent<Text>();
-            l.gameObject.AddComponent<Button>().onClick.AddListener(l.Get);
-            return l.gameObject;
-        });
         var layer = UIController.Instance.Push("GetJinBi").GetComponent<GetJinBiLayer>();
         layer.Init(1234.5);
         Assert.Equal("1.2K", layer.text.text);
-        game.Do("click GetJinBi");
+        game.Do("click TakeJinBi");
         Assert.Equal(1234.5, Game.Status("jinBi"));
         Assert.False(layer);
     }
@@ -164,12 +167,6 @@ public class FarmTests
         var bounds = DataManager.Instance.addData("GameBounds");
         bounds.SetVectorValue("min", new Vector3(-1, -1));
         bounds.SetVectorValue("max", new Vector3(1, 1));
-        Resources.Register("Prefabs/Energy", () =>
-        {
-            var g = new GameObject("Energy");
-            g.AddComponent<Rigidbody>();
-            return g.AddComponent<GameCellEnergy>().gameObject;
-        });
         var pool = GameObjManager.Instance;
         var obj = pool.GetGameObj("Prefabs/Energy", Vector3.zero, Quaternion.identity);
         obj.GetComponent<GameCellEnergy>().Init(1);

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -114,12 +115,18 @@ public class LevelMapTests
     }
 
     [Fact]
-    public void StartOnFreeShapeStoresTheRound()
+    public void StartOnFreeShapeStoresTheRoundEveryTime()
     {
         var game = Map();
-        game.Do("tap Level1\nwait 0.02\nset Count 0.5");
-        Assert.Contains("Scene 'GameScene' couldn't be loaded", game.Do("click StartRound"));
+        game.Do("tap Level1\nwait 0.02\nset Count 0.5\nclick StartRound");
+        Assert.Equal(("GameScene", false), (SceneManager.GetActiveScene().name, Open("SetLevel")));
         Assert.Equal(new[] { 5.0, 5, 0 }, new[] { "numX", "numY", "form" }.Select(Data("SelectLevelData").GetNumberValue));
+        game.Do("click Back\nclick ToLevelMap\nwait 0.1");
+        Data("levelData").SetNumberValue("1", 1);
+        Data("levelData").SetNumberValue("ipaAllForm", 1);
+        game.Do("tap Level2\nwait 0.02\nclick form2\nclick StartRound");
+        Assert.Equal(("GameScene", false), (SceneManager.GetActiveScene().name, Open("SetLevel")));
+        Assert.Equal(new[] { 3.0, 3, 2 }, new[] { "numX", "numY", "form" }.Select(Data("SelectLevelData").GetNumberValue));
     }
 
     [Fact]
@@ -128,17 +135,17 @@ public class LevelMapTests
         var game = Map();
         game.Do("tap Level1\nwait 0.02\nclick form3\nclick StartRound");
         Assert.True(Open("SelectHint"));
-        Assert.DoesNotContain("GameScene", game.Do("click SelectNo\nwait 0.2"));
-        Assert.False(Open("SelectHint"));
-        Assert.Matches("(?s)showing.*closed.*GameScene", game.Do("click StartRound\nclick SelectYes\nwait 0.2"));
-        Assert.Equal(3, Data("SelectLevelData").GetNumberValue("form"));
+        game.Do("click SelectNo\nwait 0.2");
+        Assert.Equal(("LevelMap", false), (SceneManager.GetActiveScene().name, Open("SelectHint")));
+        Assert.Matches("(?s)showing.*closed", game.Do("click StartRound\nclick SelectYes\nwait 0.2"));
+        Assert.Equal(("GameScene", 3.0), (SceneManager.GetActiveScene().name, Data("SelectLevelData").GetNumberValue("form")));
 
         game = Map();
         game.Do("tap Level1\nwait 0.02");
         Data("levelData").SetNumberValue("ipaAllForm", 1);
         Assert.False(Game.Get<Icon>("form5").lockObj.activeSelf);
-        Assert.Contains("GameScene", game.Do("click form5\nclick StartRound"));
-        Assert.False(Open("SelectHint"));
+        game.Do("click form5\nclick StartRound");
+        Assert.Equal(("GameScene", false), (SceneManager.GetActiveScene().name, Open("SelectHint")));
         Assert.Equal(5, Data("SelectLevelData").GetNumberValue("form"));
     }
 

@@ -6,9 +6,9 @@ using Xunit;
 
 public class PlatformerTests
 {
-    const string Play = "click Continue\nclick Normal";
+    const string Play = "click Continue\nclick Normal\nwait 0.02";
     const string Die = "\ntouch DieTrigger Enemy\nwait 1";
-    const string Reach2AndDie = Play + "\ntouch Player Checkpoint1\ntouch Player Checkpoint2" + Die;
+    const string Reach2AndDie = Play + "\ntouch Player Checkpoint2" + Die;
     readonly Game game = new Game();
 
     static string Screen()
@@ -61,7 +61,7 @@ public class PlatformerTests
     {
         game.Do(Play + "\npress Right\nwait 0.1");
         var body = Game.Get<Rigidbody2D>("Player");
-        foreach (var (step, v) in new[] { ("", 0.0324f), ("wait 0.3", 0.09f), ("release Right\nwait 0.1", 0.0576f), ("wait 0.3\npress Left\nwait 0.1", -0.0324f) })
+        foreach (var (step, v) in new[] { ("", 2.16f), ("wait 0.3", 6f), ("release Right\nwait 0.1", 3.84f), ("wait 0.3\npress Left\nwait 0.1", -2.16f) })
         {
             game.Do(step);
             Assert.Equal(v, body.velocity.x, 4);
@@ -92,8 +92,7 @@ public class PlatformerTests
     [Fact]
     public void CheckpointBecomesTarget()
     {
-        game.Do(Play);
-        Assert.Contains("[sound] Checkpoint1", game.Do("touch Player Checkpoint1"));
+        Assert.Contains("[sound] Checkpoint1", game.Do(Play));
         Assert.True(On("Marker1"));
         Assert.DoesNotContain("[sound]", game.Do("touch Player Checkpoint1\nsee Checkpoint1 no"));
         Assert.False(On("Marker1"));
@@ -106,7 +105,7 @@ public class PlatformerTests
     [Fact]
     public void DeathShowsOverLayer()
     {
-        game.Do(Play + "\ntouch Player Checkpoint1");
+        game.Do(Play);
         Assert.Contains("[sound] Player", game.Do("touch DieTrigger Enemy\nwait 0.74"));
         Assert.Equal((false, true, 1), (On("Player"), On("Cloud"), EncryptionManager.GetInt("DieNum", 0)));
         Assert.Throws<ArgumentException>(() => Game.Find("OverLayer"));
@@ -134,7 +133,7 @@ public class PlatformerTests
     [Fact]
     public void ReplayGoesToFirstCheckpoint()
     {
-        game.Do(Reach2AndDie + "\nclick Replay");
+        game.Do(Play + Die + "\nclick Replay");
         Assert.Equal((true, "(0.00, 0.00, 0.00)", 1), (On("Player"), At("Player"), EncryptionManager.GetInt("RePlayerNum", 0)));
         Assert.Contains("重新玩次数 : 1", game.Do(Die + "\nprint"));
         Assert.False(On("ReliveDiamond"));

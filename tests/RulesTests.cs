@@ -92,6 +92,8 @@ public class RulesTests
         game.Do("wait 0.02");
         Assert.False(marker);
         GallaTec.Utils.GoToScreen("Farm");
+        game.Do("wait 0.02\nclick Back");
+        GallaTec.Utils.GoToScreen("Farm");
         game.Do("wait 0.02");
         Assert.Equal("Farm", GameStatus.Instance.gameStatusData.GetStringValue("GameScreenName"));
         Assert.True(Game.Find("Plots"));

@@ -21,17 +21,16 @@ namespace GallaTec
         }
 
         /// <summary>
-        /// Loads the screen and records it as GameScreenName; the current screen is loaded again only
-        /// when forced.
+        /// Loads the screen and records it as GameScreenName; the screen loaded now is loaded again
+        /// only when forced.
         /// </summary>
         public static void GoToScreen(string name, bool force = false)
         {
-            var data = GameStatus.Instance.gameStatusData;
-            if (!force && data.GetStringValue("GameScreenName") == name)
+            if (!force && SceneManager.GetActiveScene().name == name)
             {
                 return;
             }
-            data.SetStringValue("GameScreenName", name);
+            GameStatus.Instance.gameStatusData.SetStringValue("GameScreenName", name);
             SceneManager.LoadScene(name);
         }
     }
