@@ -276,6 +276,7 @@ public class ADManager
         if (InterstitialADStatus.loadNum < loadMaxNum)
         {
             InterstitialADStatus.loadNum++;
+            this.interstitial.Destroy();
             this.RequestInterstitial();
         }
     }
@@ -333,6 +334,7 @@ public class ADManager
         if (BannerADStatus.loadNum < loadMaxNum)
         {
             BannerADStatus.loadNum++;
+            this.bannerView.Destroy();
             this.RequestBanner();
         }
     }
@@ -343,6 +345,7 @@ public class ADManager
 
     public void BHandleOnAdClosed(object sender, EventArgs args)
     {
+        this.bannerView.Destroy();
         this.RequestBanner();
     }
 
@@ -385,6 +388,7 @@ public class ADManager
             if (InterstitialADStatus.loadNum >= loadMaxNum)
             {
                 InterstitialADStatus.loadNum = 0;
+                this.interstitial.Destroy();
                 this.RequestInterstitial();
             }
         }

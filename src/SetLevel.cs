@@ -168,9 +168,9 @@ public class SetLevel : MonoBehaviour
     {
         int tRowNum = rowNum;
         int tRankNum = rankNum;
-        // slider 0..1 maps to 2..maxNum pieces on the short side, for example 0.5 with 2..9 gives
-        // floor(5.5) = 5.
-        rowNum = rankNum = Mathf.FloorToInt((maxNum - minNum) * slider.value + 2);
+        // slider 0..1 maps to minNum..maxNum pieces on the short side, for example 0.5 with 2..9
+        // gives floor(5.5) = 5.
+        rowNum = rankNum = Mathf.FloorToInt((maxNum - minNum) * slider.value + minNum);
 
         // The short side is split exactly, and the long side fits as many square pieces as it can.
         // A 4x3 picture with 3 rows gives cells 1 wide and 4 columns.

@@ -30,6 +30,10 @@ public class AdTests
         var game = new Game();
         Assert.Contains("[ads] banner at Top loaded ca-app-pub-3940256099942544/6300978111", game.Do("wait 0.1"));
         Assert.DoesNotContain("[ads]", game.Do("click ToFarm\nclick Back\nwait 0.1"));
+        // The SDK's close after a tap on the banner: the old view goes before a new one loads.
+        ADManager.Instance.BHandleOnAdClosed(null, EventArgs.Empty);
+        Assert.Contains("[ads] destroyed ca-app-pub-3940256099942544/6300978111", game.Printed);
+        Assert.Contains("[ads] banner at Top loaded", game.Do("wait 0.02"));
     }
 
     [Fact]
