@@ -19,7 +19,7 @@ public class PlayerController : MonoBehaviour {
 	AudioManagerBase audioManager;
 
 	UnityEngine.Rigidbody2D rb2d;//同Rigidbody2D的遊戲物件
-	Animator anim;		//對應Animator的遊戲物件	//lv4_1
+	Animator anim;		//對應Animator的遊戲物件
 
 	bool isGrounded;//從ground check設定
 	bool jumpOrWalk = true;//設定是跳或走的開關
@@ -28,8 +28,8 @@ public class PlayerController : MonoBehaviour {
 	public LayerMask whatIsGround;//取用哪一層?
 	string level = string.Empty;
 	void Start(){
-		rb2d = GetComponent<Rigidbody2D>();	//lv4_1
-		anim = GetComponent<Animator>();	//lv4_1
+		rb2d = GetComponent<Rigidbody2D>();
+		anim = GetComponent<Animator>();
 		GameStatus.Instance.gameStatusData.Bind(ChangeStatus); //订阅
 		audioManager = transform.GetComponent<AudioManagerBase>();
 		level=GameStatus.Instance.gameStatusData.GetNumberValue("level").ToString("f0");
@@ -54,7 +54,7 @@ public class PlayerController : MonoBehaviour {
 			CreateCloud(false);				
 		}
 	}
-	protected void OnTriggerEnter2D(Collider2D collider){ //lv4_29
+	protected void OnTriggerEnter2D(Collider2D collider){
 		if (isOver){
 			return;
 		}
@@ -98,7 +98,7 @@ public class PlayerController : MonoBehaviour {
 		// Reacts only to real changes that include PlayerStatus, never to initBind calls.
 		if (!data.initBind){
 			if (data.ChangeDic.ContainsKey("PlayerStatus")){
-				if (data.GetNumberValue("PlayerStatus")==0){ //PlayerController
+				if (data.GetNumberValue("PlayerStatus")==0){
 					CreateCloud(false);
 					audioManager.play();
 					gameObject.SetActive(false);
@@ -112,7 +112,7 @@ public class PlayerController : MonoBehaviour {
 						ADManager.Instance.ShowIntersitialAd();
 					}
 					dieNum++;
-					GameStatus.Instance.gameStatusData.SetNumberValue("dieNum", dieNum); //PlayerController
+					GameStatus.Instance.gameStatusData.SetNumberValue("dieNum", dieNum);
 					try {
 						Firebase.Analytics.FirebaseAnalytics.LogEvent("game_play","die_level",level); //統計
 					}
@@ -136,10 +136,10 @@ public class PlayerController : MonoBehaviour {
 		GameObjManager.Instance.GetGameObj("Prefabs/Cloud",transform.position, transform.rotation, transform.parent,false).GetComponent<DestroyCloud>().Init(play);//這是移動時放置的功能
 
 	}
-	public void Walk(float hor){ //lv4_1 做左右或跳躍，最不同的只差Vector2的方向
+	public void Walk(float hor){ //做左右或跳躍，最不同的只差Vector2的方向
 		if (isOver){
 			hor=0;
-			isMove=false; //lv11
+			isMove=false;
 		}
 		if (hor>0){//遊戲物件左右移動的動作都在這裡
 			if (speed<0){
@@ -172,8 +172,8 @@ public class PlayerController : MonoBehaviour {
 		}
 		if (jumpNum<jumpMaxNum){
 			// Vertical velocity is cleared so an air jump gets the same height as a ground jump.
-			rb2d.velocity=new Vector2(rb2d.velocity.x, 0); //lv4_1
-			rb2d.AddForce(new Vector2(0, jumpForce)); //lv4_1
+			rb2d.velocity=new Vector2(rb2d.velocity.x, 0);
+			rb2d.AddForce(new Vector2(0, jumpForce));
 			CreateCloud();
 			jumpNum++;
 		}
@@ -183,14 +183,14 @@ public class PlayerController : MonoBehaviour {
 			return;
 		}
 		if (!isGrounded){
-			rb2d.velocity=new Vector2(rb2d.velocity.x, 0); //lv4_1
-			rb2d.AddForce(new Vector2(0, -jumpForce)); //lv4_1
+			rb2d.velocity=new Vector2(rb2d.velocity.x, 0);
+			rb2d.AddForce(new Vector2(0, -jumpForce));
 			CreateCloud();
 		}
 	}
 
 	bool isMove;
-	void UpdatePosition(){//playerController
+	void UpdatePosition(){
 		// With no input, speed decays toward 0 at 3 per second and never crosses it.
 		if (!isMove){//為了放置往返時，分次給值
 			if (speed>0){
@@ -206,7 +206,7 @@ public class PlayerController : MonoBehaviour {
 			}
 		}
 
-		anim.SetFloat("Speed", Mathf.Abs(speed));		//lv4_1 給Animaor值(不同的角色edit在的animator定義不同，在demo角色為Base Layer；side動畫機 )//將動畫與對現況的肢體圖分開，speed是正是優則有對應的動作
+		anim.SetFloat("Speed", Mathf.Abs(speed));		//給Animaor值(不同的角色edit在的animator定義不同，在demo角色為Base Layer；side動畫機 )//將動畫與對現況的肢體圖分開，speed是正是優則有對應的動作
 		float deltaTime=Time.deltaTime;//考慮到電腦效能，在郵輪的幀率不一樣，移動速度會變快，故與時間相乘，使得原系統不會受到影響
 		// Frame time is capped at 0.015 s; at full speed with maxSpeed 6 the velocity is at most
 		// 1*6*0.015 = 0.09.
