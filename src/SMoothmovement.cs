@@ -12,8 +12,8 @@ public class SMoothmovement : MonoBehaviour {
         float posX = Mathf.SmoothDamp (transform.position.x, player.transform.position.x, ref velocity.x, smoothTimeX);
         // Each axis keeps its own velocity component across frames, and z is kept so the camera's
         // depth never changes.
-        float poxY = Mathf.SmoothDamp(transform.position.y, player.transform.position.y, ref velocity.y , smoothTimeX);
+        float posY = Mathf.SmoothDamp(transform.position.y, player.transform.position.y, ref velocity.y , smoothTimeX);
         //用以上方法算出兩個posX與posY 構成主物件的中心位置
-        transform.position = new Vector3(posX,poxY , transform.position.z);//設定移動距離
+        transform.position = new Vector3(posX,posY , transform.position.z);//設定移動距離
     }
 }
