@@ -14,8 +14,6 @@ public class UnderwaterUI : MonoBehaviour {
     }
 
     public void OnChange() {
-        int selected = waterSwitch.value;
-
         // Every option is hidden first so that only the selected one stays active.
         foreach (GameObject option in options) {
             if (option != null)

@@ -17,7 +17,6 @@ public class VignettesUI : MonoBehaviour {
     }
 
     public void OnChange() {
-        int index = switcher.value;
         // The dropdown value is used directly as an index, so options needs an entry for every
         // dropdown item.
         Sprite sprite = options[switcher.value];
