@@ -74,7 +74,7 @@ public class CardCell : MonoBehaviour
 
         if (level > 0)
         {
-            spriteA.sprite = LoadObjManager.Instance.GetLoadObj<Sprite>(string.Format("Textures/jiantou66"));
+            spriteA.sprite = LoadObjManager.Instance.GetLoadObj<Sprite>("Textures/jiantou66");
         }
 
         // Each card registers its own DataBase under cellName. Feng binds to the "zuanShi" + index
@@ -132,7 +132,7 @@ public class CardCell : MonoBehaviour
 
             if (level == 1)
             {
-                spriteA.sprite = LoadObjManager.Instance.GetLoadObj<Sprite>(string.Format("Textures/jiantou66"));
+                spriteA.sprite = LoadObjManager.Instance.GetLoadObj<Sprite>("Textures/jiantou66");
             }
 
             updateStatus();
