@@ -72,7 +72,7 @@ public static partial class Host
 
     static void Node(Transform levels, string num, bool notOpen, params string[] needs)
     {
-        var node = Obj("Level" + num, levels, (levels.childCount) * 4);
+        var node = Obj("Level" + num, levels, levels.childCount * 4);
         node.Add<SpriteRenderer>();
         node.Add<BoxCollider>();
         node.Add<LevelStatus>(l =>
